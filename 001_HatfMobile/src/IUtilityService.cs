@@ -11,7 +11,7 @@ namespace HatfMobile
 
         void PutSharedPreference(string key, object value);
 
-        string GetString(string key, string defaultValue);
+        string GetString(string key, string defaultValue = null);
 
         int GetAppVersionCode();
 

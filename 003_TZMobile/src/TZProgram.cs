@@ -7,7 +7,7 @@ namespace TZMobile
 {
     public class TZProgram
     {
-        public static async Task Initialize(HatfEnv env, string appsettingsFileName)
+        public static async Task Initialize(HatfEnv env, string appsettingsFileName = null)
         {
             // Assemblies listed here are scanned for types, such as the request classes bound in
             // the initializer.

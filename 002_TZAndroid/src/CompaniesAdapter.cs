@@ -69,7 +69,7 @@ namespace TZAndroid
 
             // Every row shows the same configured banner image from the resource cache; a missing
             // key in either dictionary throws here during binding.
-            vh.imgCompanyLogo.SetImageResource(BaseActivity.DynamicResourceCache[HatfMobile.ResourceType.Image][HatfShared.HConfigManager.Get<TZMobile.TZMConfig>().BannerImage]);
+            vh.imgCompanyLogo.SetImageResource(BaseActivity.DynamicResourceCache[HatfMobile.ResourceType.Drawable][HatfShared.HConfigManager.Get<TZMobile.TZMConfig>().BannerImage]);
 
             // The joined text is empty when the phone collection has no entries, so the phone icon
             // and text are hidden together and no blank row is left.

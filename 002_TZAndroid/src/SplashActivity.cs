@@ -241,10 +241,10 @@ namespace TZAndroid
                     HM.Container.Resolve<IUtilityService>().AlertBox(
                         appVersionResults.Forced ? Constants.Messages.APP_UPDATE_AVAILABE_FORECE : Constants.Messages.APP_UPDATE_AVAILABE,
                         GetString(Resource.String.version_update_available),
-                        buttonOneTitle: GetString(Resource.String.version_update_btn),
-                        buttonOneClickAction: UpdateButtonClicked,
-                        buttonTwoTitle: appVersionResults.Forced ? null : GetString(Resource.String.cancel),
-                        buttonTwoClickAction: appVersionResults.Forced ? null : afterVersionCheck);
+                        positiveButton: GetString(Resource.String.version_update_btn),
+                        positiveButtonClicked: UpdateButtonClicked,
+                        negativeButton: appVersionResults.Forced ? null : GetString(Resource.String.cancel),
+                        negativeButtonClicked: appVersionResults.Forced ? null : afterVersionCheck);
                 });
             }
             catch (Exception mtx)

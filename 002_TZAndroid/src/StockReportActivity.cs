@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Gms.Ads;
-using Android.Gms.Ads.Interstitial;
 using Android.OS;
 using Android.Text;
 using Android.Views;

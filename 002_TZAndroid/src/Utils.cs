@@ -10,8 +10,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 
-using SyriliaMobile;
-using SyriliaShared;
+using HatfMobile;
+using HatfShared;
 using TZMobile;
 using TZShared;
 

@@ -44,7 +44,7 @@ namespace Android
         /// <summary>
         /// Permissions the user refuses in the system dialog.
         /// </summary>
-        public HashSet<string> DeniedPermissions { get; } = new HashSet<string>();
+        readonly HashSet<string> _deniedPermissions = new HashSet<string>();
 
         public List<Activity> BackStack { get; } = new List<Activity>();
         public List<AlertDialog> Dialogs { get; } = new List<AlertDialog>();
@@ -91,12 +91,14 @@ namespace Android
         }
 
         /// <summary>
-        /// Starts the app: its MainLauncher activity, or the given intent.
+        /// Starts the app: its MainLauncher activity, or the given intent; the user will refuse the
+        /// denied permissions.
         /// </summary>
-        public static Device Launch(Assembly app, Intent intent = null)
+        public static Device Launch(Assembly app, Intent intent = null, params string[] deniedPermissions)
         {
             Current?._queue.CompleteAdding();
             Current = new Device(app);
+            Current._deniedPermissions.UnionWith(deniedPermissions);
             Application.Context = new Application();
             var launcher = app.GetTypes().First(m => m.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Current.StartActivity(intent ?? new Intent(Application.Context, launcher));
@@ -134,6 +136,11 @@ namespace Android
         /// </summary>
         public void Run(Action action)
         {
+            if (Thread.CurrentThread == _uiThread)
+            {
+                action();
+                return;
+            }
             using (var done = new ManualResetEventSlim())
             {
                 Post(() =>
@@ -185,7 +192,7 @@ namespace Android
 
         internal Permission CheckPermission(string permission)
         {
-            return _declaredPermissions.Contains(permission) && !DeniedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
+            return _declaredPermissions.Contains(permission) && !_deniedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
         }
 
         internal static string Attribute(XElement element, string name)

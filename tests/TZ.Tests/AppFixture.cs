@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
-using HatfShared;
-using TZMobile;
+using Android;
+using Android.Content;
+using TZAndroid;
+using TZServer;
 using Xunit;
 
 namespace TZ.Tests
@@ -16,7 +18,7 @@ namespace TZ.Tests
         internal static void Set()
         {
             var home = Path.Combine(Path.GetTempPath(), "tz-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(home, "Documents"));
+            Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
@@ -28,11 +30,68 @@ namespace TZ.Tests
     {
     }
 
+    /// <summary>
+    /// The app starts once per process, as on a phone: the first launch initialises it.
+    /// </summary>
     public class AppFixture
     {
         public AppFixture()
         {
-            TZProgram.Initialize(HatfEnv.Android).Wait();
+            using (App.Server())
+            {
+                Assert.True(App.Launch().WaitFor(() => Device.Current.CurrentActivity is LoginActivity));
+            }
+        }
+    }
+
+    static class App
+    {
+        public static readonly StringWriter ServerLog = new StringWriter();
+
+        /// <summary>
+        /// The server stand-in on the app's BaseUrl with its data.json, changed as the test needs.
+        /// </summary>
+        public static IDisposable Server(Action<ServerData> change = null)
+        {
+            var data = ServerData.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
+            change?.Invoke(data);
+            return new RunningServer(TZServer.Server.Start("http://127.0.0.1:5080", data, ServerLog));
+        }
+
+        /// <summary>
+        /// Launches the app; unless kept, the preferences of earlier launches are gone first.
+        /// </summary>
+        public static Device Launch(bool keepPrefs = false, Intent intent = null, params string[] deniedPermissions)
+        {
+            var data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "com.tz.android", "shared_prefs");
+            if (!keepPrefs && Directory.Exists(data)) Directory.Delete(data, true);
+            return Device.Launch(typeof(SplashActivity).Assembly, intent, deniedPermissions);
+        }
+
+        public static bool Shows(this Device device, string text)
+        {
+            return device.WaitFor(() => device.Screen(false).Contains(text));
+        }
+
+        public static bool On<T>(this Device device)
+        {
+            return device.WaitFor(() => device.CurrentActivity is T && device.CurrentActivity.GetType() == typeof(T));
+        }
+
+        class RunningServer : IDisposable
+        {
+            readonly Microsoft.AspNetCore.Builder.WebApplication _app;
+
+            public RunningServer(Microsoft.AspNetCore.Builder.WebApplication app)
+            {
+                _app = app;
+            }
+
+            public void Dispose()
+            {
+                _app.StopAsync().Wait();
+                _app.DisposeAsync().AsTask().Wait();
+            }
         }
     }
 }

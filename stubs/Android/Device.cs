@@ -132,7 +132,7 @@ namespace Android
         }
 
         /// <summary>
-        /// Runs the action on the UI thread and waits for it.
+        /// Runs the action on the UI thread and waits for it; its exception comes back to the caller.
         /// </summary>
         public void Run(Action action)
         {
@@ -141,15 +141,18 @@ namespace Android
                 action();
                 return;
             }
+            Exception error = null;
             using (var done = new ManualResetEventSlim())
             {
                 Post(() =>
                 {
                     try { action(); }
+                    catch (Exception e) { error = e; }
                     finally { done.Set(); }
                 });
                 done.Wait();
             }
+            if (error != null) throw error;
         }
 
         public bool WaitFor(Func<bool> condition, int seconds = 15)

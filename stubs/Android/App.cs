@@ -109,7 +109,6 @@ namespace Android.App
         public string Title { get; private set; }
         public string Message { get; private set; }
         public bool Cancelable { get; private set; } = true;
-        public bool IsShowing { get; private set; }
         internal Context Owner => _context;
         internal IEnumerable<Button> Buttons => _buttons.Values.Where(m => m.Visibility == ViewStates.Visible);
 
@@ -124,7 +123,6 @@ namespace Android.App
 
         public void Show()
         {
-            IsShowing = true;
             Device.Current.Dialogs.Add(this);
         }
 
@@ -135,7 +133,6 @@ namespace Android.App
 
         public void Dismiss()
         {
-            IsShowing = false;
             Device.Current.Dialogs.Remove(this);
         }
 

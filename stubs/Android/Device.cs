@@ -50,7 +50,6 @@ namespace Android
         public List<AlertDialog> Dialogs { get; } = new List<AlertDialog>();
         public List<string> Toasts { get; } = new List<string>();
         public List<string> OpenedUris { get; } = new List<string>();
-        public List<Exception> Errors { get; } = new List<Exception>();
 
         public Activity CurrentActivity => BackStack.LastOrDefault();
         public AlertDialog Dialog => Dialogs.LastOrDefault(m => BackStack.Contains(m.Owner));
@@ -82,7 +81,6 @@ namespace Android
                     }
                     catch (Exception e)
                     {
-                        Errors.Add(e);
                         Console.Error.WriteLine("E/AndroidRuntime: " + e);
                     }
                 }

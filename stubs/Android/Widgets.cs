@@ -111,10 +111,6 @@ namespace Android.Widget
         {
         }
 
-        public ProgressBar(Context context) : this(context, null)
-        {
-        }
-
         public Drawable IndeterminateDrawable { get; } = new Drawable();
 
         protected override string Describe()

@@ -20,13 +20,6 @@ namespace TZ.Tests
     [Collection("app")]
     public class AccountTests
     {
-        static Device Start()
-        {
-            var device = App.Launch();
-            Assert.True(device.On<LoginActivity>());
-            return device;
-        }
-
         static T Call<T>() => HM.Container.Resolve<T>();
 
         static TZMPrefs Prefs => HM.Container.Resolve<TZMPrefs>();
@@ -51,7 +44,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = Start();
+                var device = App.OpenLogin();
                 Assert.True(SignUp("bilal"));
                 var user = HM.Container.Resolve<UserInformationVO>();
                 Assert.Equal(("bilal", UserType.Party, "KHI01", "standin"), (user.UserName, user.UserType, user.BranchId, user.Brand));
@@ -69,7 +62,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = Start();
+                var device = App.OpenLogin();
                 Assert.True(SignUp("sara"));
                 Assert.True(Call<SendAccountVerificationTokenHttpRequest>().Send().Result);
 
@@ -90,7 +83,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = Start();
+                var device = App.OpenLogin();
                 Assert.True(SignUp("omar"));
                 Assert.False(Call<SendPasswordRecoveryTokenHttpRequest>().Send("nobody@store.example").Result);
                 device.Press("OK");
@@ -113,7 +106,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = Start();
+                var device = App.OpenLogin();
                 Call<LoginHttpRequest>().Send("asad", "Secret123").Wait();
                 Assert.True(Call<UpdateBasicUserInfoHttpRequest>().Send(new UserInformationVO { Name = "Asad Pharmacy", City = "Hyderabad" }).Result);
                 Assert.True(device.Shows("Information updated successfully"));
@@ -134,7 +127,7 @@ namespace TZ.Tests
         {
             using (App.Server(data => data.AccessTokenSeconds = 1))
             {
-                var device = Start();
+                var device = App.OpenLogin();
                 var login = Call<LoginHttpRequest>().Send("asad", "Secret123").Result;
                 Thread.Sleep(1500);
                 Assert.Equal(5, Call<GetStockReportHttpRequest>().Send().Result.ReportData.Count);
@@ -156,7 +149,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                Start();
+                App.OpenLogin();
                 var branch = Cryptography.Instance.Encrypt(HConfigManager.Get<TZMConfig>().BranchId);
                 var version = Cryptography.Instance.Encrypt(1);
                 var check = HmHttpUtils.GetCallResponse($"api/AppVersion/Android?branch={branch}&version={version}").Result;

@@ -39,7 +39,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                Assert.True(App.Launch().WaitFor(() => Device.Current.CurrentActivity is LoginActivity));
+                App.OpenLogin();
             }
         }
     }
@@ -66,6 +66,16 @@ namespace TZ.Tests
             var data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "com.tz.android", "shared_prefs");
             if (!keepPrefs && Directory.Exists(data)) Directory.Delete(data, true);
             return Device.Launch(typeof(SplashActivity).Assembly, intent, deniedPermissions);
+        }
+
+        /// <summary>
+        /// A fresh launch with no stored token, which lands on Login.
+        /// </summary>
+        public static Device OpenLogin()
+        {
+            var device = Launch();
+            Assert.True(device.On<LoginActivity>());
+            return device;
         }
 
         public static bool Shows(this Device device, string text)

@@ -10,19 +10,12 @@ namespace TZ.Tests
     [Collection("app")]
     public class LoginTests
     {
-        static Device OpenLogin()
-        {
-            var device = App.Launch();
-            Assert.True(device.On<LoginActivity>());
-            return device;
-        }
-
         [Fact]
         public void LoginChecksFieldsShowsServerMessageAndStoresTokensForNextLaunch()
         {
             using (App.Server())
             {
-                var device = OpenLogin();
+                var device = App.OpenLogin();
                 device.Tap("btnLogin");
                 Assert.Contains(Constants.Messages.USERNAME_REQUIRED, device.Toasts);
                 device.Type("etUserName", "asad");
@@ -53,7 +46,7 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = OpenLogin();
+                var device = App.OpenLogin();
                 device.Tap("btnContinueAsGuest");
                 Assert.True(device.On<MainActivity>());
                 Assert.True(TZM.IS_DEFAULT_GUEST);

@@ -17,8 +17,7 @@ namespace TZ.Tests
     {
         static Device LogIn(bool asGuest = false)
         {
-            var device = App.Launch();
-            Assert.True(device.On<LoginActivity>());
+            var device = App.OpenLogin();
             if (!asGuest)
             {
                 device.Type("etUserName", "asad");

@@ -81,11 +81,9 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = App.Launch();
-                Assert.True(device.On<LoginActivity>());
+                App.OpenLogin();
                 HM.Container.Resolve<TZMPrefs>().SetAccessToken(HConfigManager.Get<AuthConfig>().GuestDefaultAccessToken);
-                device = App.Launch(keepPrefs: true);
-                Assert.True(device.On<MainActivity>());
+                Assert.True(App.Launch(keepPrefs: true).On<MainActivity>());
             }
         }
 
@@ -94,11 +92,10 @@ namespace TZ.Tests
         {
             using (App.Server())
             {
-                var device = App.Launch();
-                Assert.True(device.On<LoginActivity>());
+                App.OpenLogin();
                 HM.Container.Resolve<TZMPrefs>().SetAccessToken("dead");
                 HM.Container.Resolve<TZMPrefs>().SetRefreshToken("dead");
-                device = App.Launch(keepPrefs: true);
+                var device = App.Launch(keepPrefs: true);
                 Assert.True(device.Shows("etUserName"));
                 Assert.True(device.On<LoginActivity>());
             }

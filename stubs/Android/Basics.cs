@@ -163,18 +163,17 @@ namespace Android.Graphics
 
 namespace Android.Graphics.Drawables
 {
+    /// <summary>
+    /// Nothing is drawn, so a colour filter changes nothing that shows.
+    /// </summary>
     public class Drawable
     {
-        public Color? ColorFilter { get; private set; }
-
         public void SetColorFilter(Color color, PorterDuff.Mode mode)
         {
-            ColorFilter = color;
         }
 
         public void ClearColorFilter()
         {
-            ColorFilter = null;
         }
     }
 }

@@ -407,7 +407,7 @@ namespace Android.Gms.Ads
         {
         }
 
-        public int LoadedRequests { get; private set; }
+        int LoadedRequests;
 
         public void LoadAd(AdRequest request)
         {

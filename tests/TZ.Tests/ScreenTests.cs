@@ -41,7 +41,7 @@ namespace TZ.Tests
             using (App.Server())
             {
                 var device = LogIn();
-                Assert.Contains("toolbar: \"Trade Zone\" <logo_small>", device.Screen());
+                Assert.Contains("toolbar: \"TZ\" <logo_small>", device.Screen());
                 OpenStockReport(device, 5);
                 Assert.Contains("toolbar: \"Asad Medical Store\"", device.Screen());
                 device.Back();

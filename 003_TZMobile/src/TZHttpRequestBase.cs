@@ -20,7 +20,7 @@ namespace TZMobile
         }
 
         //The Request where Token refresh is concerned
-        protected async Task<mdCallResponse> Execute(RequestModel content = null)
+        protected async Task<mdCallResponse> Execute(RequestModel content = null, bool refreshed = false)
         {
             // A successful call is returned as is; only failures go through the refresh logic.
             var res = await Execute<mdCallResponse>(content);
@@ -29,7 +29,7 @@ namespace TZMobile
             if (res.Exception != null)
             {
                 //If token has expired, refresh token
-                if (TryRefreshTokenIfExpired())
+                if (!refreshed && TryRefreshTokenIfExpired())
                 {
                     // Only these two error codes trigger a refresh; any other failure is rethrown
                     // unchanged.
@@ -49,9 +49,9 @@ namespace TZMobile
                                 content.TokenType = TokenType.AccessToken;
                             }
 
-                            // The retry goes through this same method, so another auth failure may
-                            // refresh again.
-                            return await Execute(content);
+                            // The retry goes through this same method once; another auth failure is
+                            // thrown without a second refresh.
+                            return await Execute(content, true);
                         }
                     }
                 }

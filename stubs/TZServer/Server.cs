@@ -242,8 +242,10 @@ namespace TZServer
 
         object StockReport(RequestModel model)
         {
-            var branchId = model.Token != null && model.Token == _data.GuestAccessToken ? _data.GuestBranchId : TokenUser(model.Token).BranchId;
-            return new mdStockReport { ReportData = Branch(branchId).Stock };
+            var user = model.Token != null && model.Token == _data.GuestAccessToken ? null : TokenUser(model.Token);
+            if (user?.RecordStatus == UserRecordStatus.NotVerified)
+                throw new ServerFailure("Account is not verified", (int)PriviLioErrorCode.UserAccountNotVerified);
+            return new mdStockReport { ReportData = Branch(user?.BranchId ?? _data.GuestBranchId).Stock };
         }
 
         static T Data<T>(RequestModel model)

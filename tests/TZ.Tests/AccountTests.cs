@@ -64,6 +64,8 @@ namespace TZ.Tests
             {
                 var device = App.OpenLogin();
                 Assert.True(SignUp("sara"));
+                var notVerified = Assert.ThrowsAny<AggregateException>(() => Call<GetStockReportHttpRequest>().Send().Wait(TimeSpan.FromSeconds(10))).InnerException;
+                Assert.Equal((int)PriviLioErrorCode.UserAccountNotVerified, ((HException)notVerified).ErrorCode);
                 Assert.True(Call<SendAccountVerificationTokenHttpRequest>().Send().Result);
 
                 Call<VerifyEmailHttpRequest>().Send("000").Wait();

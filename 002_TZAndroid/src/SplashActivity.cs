@@ -46,9 +46,10 @@ namespace TZAndroid
         List<bool> _permissionsRequestResponse = new List<bool>();
         /// <summary>
         /// Static, so every splash instance shares it. InitPermissionCheck resets it on each
-        /// resume, so every resume starts a fresh retry budget.
+        /// resume that starts a check, so such a resume starts a fresh retry budget.
         /// </summary>
         static int _permissionRetryCount = 0;
+        Task _permissionCheck;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -230,9 +231,9 @@ namespace TZAndroid
                         return;
                     }
 
-                    // Only an explicit false goes straight on. A null response falls through to
-                    // the update alert, which dereferences Forced.
-                    if (appVersionResults?.UpdateAvailable == false)
+                    // Only an update that is reported shows the update alert; a null response goes
+                    // straight on, as no update.
+                    if (appVersionResults?.UpdateAvailable != true)
                     {
                         afterVersionCheck(null);
                         return;
@@ -289,13 +290,16 @@ namespace TZAndroid
 
         #region Permissions
         /// <summary>
-        /// Runs on every OnResume, so returning from the system permission dialog starts a new
-        /// check with a reset retry count.
+        /// Runs on every OnResume. Returning from the system permission dialog while the earlier
+        /// check still waits for its answer lets that check go on; otherwise a new check starts
+        /// with a reset retry count.
         /// </summary>
         private void InitPermissionCheck()
         {
+            if (_permissionCheck?.IsCompleted == false)
+                return;
             _permissionRetryCount = HConfigManager.Get<HatfMobileConfig>().PermissionRetries;
-            Task.Run(() => { CheckForPermissionsContinously(); });
+            _permissionCheck = Task.Run(() => { CheckForPermissionsContinously(); });
         }
 
         private void CheckForPermissions()
@@ -339,7 +343,8 @@ namespace TZAndroid
             _permissionRetryCount--;
             CheckForPermissions();
 
-            // This loop never ends if fewer results come back than were requested.
+            // Each request adds one entry per permission it asked for, so the loop ends with its
+            // answer.
             while (_permissionsRequestResponse.Count < _requiredPermissions.Length)
             {
                 Task.Delay(200).Wait();
@@ -374,9 +379,11 @@ namespace TZAndroid
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
-            // Only grantResults[0] is recorded, so one request adds one entry however many
-            // permissions it asked for.
-            _permissionsRequestResponse.Add(grantResults[0] == Permission.Granted);
+            // One entry per permission asked for. A cancelled request comes back with no results,
+            // and the permissions still unanswered count as refused.
+            _permissionsRequestResponse.AddRange(grantResults.Select(m => m == Permission.Granted));
+            while (grantResults.Length == 0 && _permissionsRequestResponse.Count < _requiredPermissions.Length)
+                _permissionsRequestResponse.Add(false);
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
         #endregion

@@ -27,6 +27,8 @@ namespace TZAndroid {
 
 		private static void Button_Touch (object sender, View.TouchEventArgs e)
 		{
+			// The effect only tints: the touch goes on to the button, so its Click still fires.
+			e.Handled = false;
 			try {
 				var v = (View)sender;
 				// A view with no background gets a translucent white fill, so there is a drawable
@@ -98,8 +100,7 @@ namespace TZAndroid {
 			// Show the alert dialog to the user.
 			AlertDialog dialogObject = dialog.Create ();
 			dialogObject.Show ();
-			// GetButton returns null for a button that was not added. A missing button then makes
-			// the Click subscriptions below throw.
+			// After Show() the dialog holds all three buttons; one without a label is hidden.
 			Button okButton = dialogObject.GetButton ((int)DialogButtonType.Positive);
 			Button cancelButton = dialogObject.GetButton ((int)DialogButtonType.Negative);
 			Button moreButton = dialogObject.GetButton ((int)DialogButtonType.Neutral);

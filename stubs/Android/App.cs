@@ -88,12 +88,17 @@ namespace Android.App
         }
 
         /// <summary>
-        /// Granted for what the manifest declares, unless the device's user denies it.
+        /// Granted for what the manifest declares, unless the device's user denies it. The system
+        /// dialog covers the activity, so it resumes after the answer, as on a phone.
         /// </summary>
         public void RequestPermissions(string[] permissions, int requestCode)
         {
             var results = permissions.Select(m => Device.Current.CheckPermission(m)).ToArray();
-            Device.Current.Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
+            Device.Current.Post(() =>
+            {
+                OnRequestPermissionsResult(requestCode, permissions, results);
+                PerformResume();
+            });
         }
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)

@@ -261,7 +261,7 @@ namespace Android
             Run(() =>
             {
                 touchable = !CurrentActivity.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable);
-                if (touchable) Find(idName, row).PerformClick();
+                if (touchable) Find(idName, row).PerformTap();
             });
             return touchable;
         }

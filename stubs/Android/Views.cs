@@ -93,6 +93,22 @@ namespace Android.Views
         }
 
         /// <summary>
+        /// A finger down and up: a touch listener sees both first and, unless it leaves them
+        /// unhandled, keeps them from the click.
+        /// </summary>
+        internal void PerformTap()
+        {
+            var handled = false;
+            foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+            {
+                var args = new TouchEventArgs { Event = new MotionEvent { Action = action }, Handled = true };
+                Touch?.Invoke(this, args);
+                handled |= Touch != null && args.Handled;
+            }
+            if (!handled) PerformClick();
+        }
+
+        /// <summary>
         /// The view's own line on the screen dump; null when it shows nothing of its own.
         /// </summary>
         protected virtual string Describe()

@@ -44,6 +44,10 @@ namespace TZ.Tests
                 Assert.True(device.Shows(Constants.Messages.ALLOW_PERMISSIONS));
                 device.Press("OK");
                 Assert.True(device.WaitFor(() => device.Closed));
+
+                device = App.Launch(deniedPermissions: new[] { Android.Manifest.Permission.Internet, Android.Manifest.Permission.AccessWifiState });
+                Assert.True(device.Shows(Constants.Messages.ALLOW_PERMISSIONS));
+                device.Run(() => ((SplashActivity)device.CurrentActivity).OnRequestPermissionsResult(0, new string[0], new Android.Content.PM.Permission[0]));
             }
         }
 

@@ -85,10 +85,17 @@ namespace TZAndroid
             // stored sync time it starts a network sync, which calls loadReport itself.
             Task.Run(() =>
             {
-                lastUpdateDate = getLastStockSyncDate();
-                if (lastUpdateDate != null)
+                try
                 {
-                    loadReport();
+                    lastUpdateDate = getLastStockSyncDate();
+                    if (lastUpdateDate != null)
+                    {
+                        loadReport();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    NotifyError(ex.ToString(), "Sorry! Something went wrong in loading report");
                 }
             });
 
@@ -246,6 +253,9 @@ namespace TZAndroid
                 }
 
                 //lets check data validity
+                // No sync time stands until the new rows are stored, so a failure below makes the
+                // next start sync again.
+                HM.Container.Resolve<TZMPrefs>().SetLastSyncTime(string.Empty);
                 SQLiteBase.Instance.DeleteAll<StockReportModel>();
 
                 if (HM.Container.Resolve<mdStockReport>().ReportData.Count < 1)
@@ -268,7 +278,7 @@ namespace TZAndroid
 
                 // The sync time is saved only after the rows are stored, so a failed insert makes
                 // the next start sync again.
-                HM.Container.Resolve<TZMPrefs>().SetLastSyncTime(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"));
+                HM.Container.Resolve<TZMPrefs>().SetLastSyncTime(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
                 loadReport();
             });
         }
@@ -377,7 +387,7 @@ namespace TZAndroid
                             string selectedCompany = companies[SelectedCompany];
                             if (!string.IsNullOrWhiteSpace(selectedCompany))
                             {
-                                filteredList = BaseList.Where(m => m.CompanyName.Equals(selectedCompany, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                filteredList = BaseList.Where(m => string.Equals(m.CompanyName, selectedCompany, StringComparison.CurrentCultureIgnoreCase)).ToList();
                             }
                         }
                     }
@@ -393,7 +403,7 @@ namespace TZAndroid
                             string selectedGroup = groups[SelectedGroup].ToUpper();
                             if (!string.IsNullOrWhiteSpace(selectedGroup))
                             {
-                                filteredList = filteredList.Where(m => m.GroupName.Contains(selectedGroup, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                filteredList = filteredList.Where(m => m.GroupName?.Contains(selectedGroup, StringComparison.CurrentCultureIgnoreCase) == true).ToList();
                             }
                         }
                     }
@@ -403,7 +413,7 @@ namespace TZAndroid
                     // left.
                     if (filteredList?.Count > 0 && !string.IsNullOrWhiteSpace(txtSearchText))
                     {
-                        filteredList = filteredList.Where(m => m.ProductName.Contains(txtSearchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                        filteredList = filteredList.Where(m => m.ProductName?.Contains(txtSearchText, StringComparison.CurrentCultureIgnoreCase) == true).ToList();
                     }
                 }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Android;
 using HatfMobile;
 using HatfShared;
@@ -91,31 +92,41 @@ namespace TZ.Tests
         public void StockReportIsFetchedOnceThenReadFromSQLite()
         {
             Device device;
-            using (App.Server())
+            // A phone whose culture writes dates with dots.
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-CH");
+            try
             {
-                device = LogIn();
+                using (App.Server())
+                {
+                    device = LogIn();
+                    OpenStockReport(device, 5);
+                    var screen = device.Screen();
+                    Assert.Contains("tvStockReportRowItem_Price: \"Rs 95.5\"", screen);
+                    Assert.Contains("imgvStockReportRowItem_StockResults: <cancel_pic>", screen);
+                    Assert.Contains("tvLastUpdatedOn: \"Last Updated On: ", screen);
+                    Assert.Contains("spCompany: {*All* | GSK | Abbott | Reckitt}", screen);
+                    Assert.Contains("spGroup: {*All* | Tablets | Antibiotic Tablets | Syrups}", screen);
+                    Assert.Equal(5, SQLiteBase.Instance.GetAll<StockReportModel>().Count);
+                    Assert.NotEmpty(HM.Container.Resolve<TZMPrefs>().GetLastSyncTime());
+                    device.Back();
+                }
                 OpenStockReport(device, 5);
-                var screen = device.Screen();
-                Assert.Contains("tvStockReportRowItem_Price: \"Rs 95.5\"", screen);
-                Assert.Contains("imgvStockReportRowItem_StockResults: <cancel_pic>", screen);
-                Assert.Contains("tvLastUpdatedOn: \"Last Updated On: ", screen);
-                Assert.Contains("spCompany: {*All* | GSK | Abbott | Reckitt}", screen);
-                Assert.Contains("spGroup: {*All* | Tablets | Antibiotic Tablets | Syrups}", screen);
-                Assert.Equal(5, SQLiteBase.Instance.GetAll<StockReportModel>().Count);
-                Assert.NotEmpty(HM.Container.Resolve<TZMPrefs>().GetLastSyncTime());
-                device.Back();
+                Assert.DoesNotContain("toast", device.Screen());
             }
-            OpenStockReport(device, 5);
-            Assert.DoesNotContain("toast", device.Screen());
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
         }
 
         [Fact]
         public void FiltersCombineAndClearingTextRestoresList()
         {
-            using (App.Server())
+            using (App.Server(data => data.Branches[0].Stock.Add(new StockReportModel { RetailPrice = 5 })))
             {
                 var device = LogIn(asGuest: true);
-                OpenStockReport(device, 5);
+                OpenStockReport(device, 6);
                 device.Select("spCompany", 1);
                 Assert.True(device.Shows("rvStockReport: 2 row(s)"));
                 device.Select("spGroup", 1);
@@ -128,6 +139,10 @@ namespace TZ.Tests
                 device.Select("spCompany", 0);
                 device.Select("spGroup", 3);
                 Assert.True(device.Shows("rvStockReport: 1 row(s)"));
+                device.Select("spGroup", 0);
+                device.Type("etSearch", "SYRUP");
+                Assert.True(device.Shows("rvStockReport: 1 row(s)"));
+                Assert.Empty(device.Toasts);
             }
         }
 

@@ -1,11 +1,11 @@
 #!/usr/bin/env python3
-"""Part of the Android stand-in: makes 002_TZAndroid/Resources/Resource.designer.cs with Debian's aapt.
+"""Part of the Android stand-in: makes TZAndroid/Resources/Resource.designer.cs with Debian's aapt.
 
 Needs: apt-get install -y aapt android-framework-res. aapt wants lower-case file names, so the
 resources are copied under those names and the fields are mapped back to the files' own names."""
 import os, re, shutil, subprocess, tempfile
 
-app = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "..", "002_TZAndroid")
+app = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "..", "TZAndroid")
 res = os.path.join(app, "Resources")
 tmp = tempfile.mkdtemp()
 own = {}

@@ -57,7 +57,7 @@ namespace TZAndroid
 
             // An intent carrying EXIT=true closes the splash before any handler, DI or cache setup
             // runs.
-            if (Intent.GetBooleanExtra("EXIT", false))
+            if (Intent.GetBooleanExtra(Constants.Keys.EXIT, false))
             {
                 Finish();
                 return;
@@ -273,14 +273,14 @@ namespace TZAndroid
 
             try
             {
-                StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse($"market://details?id={packageName}")));
+                StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format(Constants.Endpoints.PLAYSTORE_MARKET_APP_DETAILS, packageName))));
             }
             catch (Exception)
             {
                 try
                 {
                     StartActivity(new Intent(Intent.ActionView,
-                        Android.Net.Uri.Parse($"https://play.google.com/store/apps/details?id={packageName}")));
+                        Android.Net.Uri.Parse(string.Format(Constants.Endpoints.PLAYSTORE_WEB_APP_DETAILS, packageName))));
                 }
                 catch
                 {

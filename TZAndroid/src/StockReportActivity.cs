@@ -143,7 +143,7 @@ namespace TZAndroid
                     }
 
                     // Example: "Last Updated On: Mon 05 Feb 2024 03:07 PM".
-                    string lastUpdatedOn = "Last Updated On: " + lastUpdateDate.Value.ToString("ddd dd MMM yyyy hh:mm tt");
+                    string lastUpdatedOn = "Last Updated On: " + lastUpdateDate.Value.ToString(Constants.DATE_TIME_FORMAT_ddd_dd_MMM_yyyy_hh_mm_tt);
                     tvLastUpdatedOn.Text = lastUpdatedOn;
 
                     //load all distinct Compay into spCompany Spinner
@@ -232,7 +232,7 @@ namespace TZAndroid
             HM.Container.RebindInstance(new mdStockReport() { ReportData = tblData });
             // The format must match the one SetLastSyncTime writes, for example "02/05/2024
             // 15:07:00". Any other text makes ParseExact throw.
-            resultDate = DateTime.ParseExact(lastSyncTimeStr, "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+            resultDate = DateTime.ParseExact(lastSyncTimeStr, Constants.DATE_TIME_FORMAT, CultureInfo.InvariantCulture);
             return resultDate;
         }
 
@@ -278,7 +278,7 @@ namespace TZAndroid
 
                 // The sync time is saved only after the rows are stored, so a failed insert makes
                 // the next start sync again.
-                HM.Container.Resolve<TZMPrefs>().SetLastSyncTime(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
+                HM.Container.Resolve<TZMPrefs>().SetLastSyncTime(DateTime.Now.ToString(Constants.DATE_TIME_FORMAT, CultureInfo.InvariantCulture));
                 loadReport();
             });
         }

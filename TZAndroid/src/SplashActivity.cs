@@ -245,7 +245,7 @@ namespace TZAndroid
                         negativeButtonClicked: appVersionResults.Forced ? null : afterVersionCheck);
                 });
             }
-            catch (Exception mtx)
+            catch (Exception ex)
             {
                 HM.Container.Resolve<IUtilityService>().AlertBox(
                         "Unable to connect to server",

@@ -143,8 +143,7 @@ namespace TZAndroid
                     }
 
                     // Example: "Last Updated On: Mon 05 Feb 2024 03:07 PM".
-                    string lastUpdatedOn = "Last Updated On: " + lastUpdateDate.Value.ToString(Constants.DATE_TIME_FORMAT_ddd_dd_MMM_yyyy_hh_mm_tt);
-                    tvLastUpdatedOn.Text = lastUpdatedOn;
+                    tvLastUpdatedOn.Text = "Last Updated On: " + lastUpdateDate.Value.ToString(Constants.DATE_TIME_FORMAT_ddd_dd_MMM_yyyy_hh_mm_tt);
 
                     //load all distinct Compay into spCompany Spinner
                     companies = getDistinctCompaniesFromList(HM.Container.Resolve<mdStockReport>().ReportData);
@@ -163,9 +162,9 @@ namespace TZAndroid
 
 
             }
-            catch (Exception mtx)
+            catch (Exception ex)
             {
-                Log.Debug("STATUS", "Error in loading report\n" + mtx.ToString());
+                Log.Debug("STATUS", "Error in loading report\n" + ex.ToString());
                 srlStockReport.Refreshing = false;
                 HideProgress();
                 NotificationUtils.UserToast(this, "Sorry! Something went wrong in loading report");
@@ -219,7 +218,6 @@ namespace TZAndroid
         /// </summary>
         private DateTime? getLastStockSyncDate()
         {
-            DateTime resultDate;
             string lastSyncTimeStr = HM.Container.Resolve<TZMPrefs>().GetLastSyncTime();
 
             if (string.IsNullOrWhiteSpace(lastSyncTimeStr))
@@ -232,8 +230,7 @@ namespace TZAndroid
             HM.Container.RebindInstance(new mdStockReport() { ReportData = tblData });
             // The format must match the one SetLastSyncTime writes, for example "02/05/2024
             // 15:07:00". Any other text makes ParseExact throw.
-            resultDate = DateTime.ParseExact(lastSyncTimeStr, Constants.DATE_TIME_FORMAT, CultureInfo.InvariantCulture);
-            return resultDate;
+            return DateTime.ParseExact(lastSyncTimeStr, Constants.DATE_TIME_FORMAT, CultureInfo.InvariantCulture);
         }
 
         private void SyncStockData()
@@ -419,9 +416,9 @@ namespace TZAndroid
 
                 UpdateReportAdapter(filteredList);
             }
-            catch (Exception mtx)
+            catch (Exception ex)
             {
-                NotificationUtils.UserToast(this, "An Exception Occoured. Please inform Developer \n" + mtx.ToString());
+                NotificationUtils.UserToast(this, "An Exception Occoured. Please inform Developer \n" + ex.ToString());
             }
         }
 

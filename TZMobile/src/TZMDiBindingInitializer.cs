@@ -14,10 +14,10 @@ namespace TZMobile
         {
             // Only direct subclasses of TZHttpRequestBase are bound; a class deriving from one of
             // them would not be picked up here.
-            var factories = Hatf.ExecutingAssemblyTypes.Where(m => m.BaseType == typeof(TZHttpRequestBase));
-            foreach (var factory in factories)
+            var requestTypes = Hatf.ExecutingAssemblyTypes.Where(m => m.BaseType == typeof(TZHttpRequestBase));
+            foreach (var requestType in requestTypes)
             {
-                container.Bind(factory);
+                container.Bind(requestType);
             }
 
             // Bound per user container so request classes can resolve stored tokens through it.

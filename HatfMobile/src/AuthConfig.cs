@@ -3,7 +3,8 @@ using HatfShared;
 namespace HatfMobile
 {
     /// <summary>
-    /// Auth settings loaded by the config manager; the shown code never reads them.
+    /// Auth settings loaded by the config manager: the client credentials every request sends and
+    /// the guest's access token.
     /// </summary>
     public class AuthConfig : HBaseConfig
     {
